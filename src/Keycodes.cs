@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Windows.Forms;
 using System.ServiceProcess;
 
@@ -34,6 +36,22 @@ namespace BetaRunner
 
             return newKeycode;
 
+        }
+
+        /// <summary>
+        /// The keycode as the beta server and the agent installer take it: a demo keycode becomes
+        /// the server's demo key, and only letters and digits are kept.
+        /// </summary>
+        public static string GetAgentKeycode() {
+            var keycode = AppState.GetAppState().Keycode;
+
+            var netState = NetState.GetNetState();
+
+            if (Utils.IsDemoKeycode(keycode, netState.demoKey)) {
+                keycode = netState.demoKey;
+            }
+
+            return new string(keycode.Where(c => Char.IsLetterOrDigit(c)).ToArray());
         }
     }
 }

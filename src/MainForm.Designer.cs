@@ -31,6 +31,7 @@ namespace BetaRunner
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainForm));
             this.InstallButton = new System.Windows.Forms.Button();
+            this.LeakSettingsButton = new System.Windows.Forms.Button();
             this.UploadFeedbackButton = new System.Windows.Forms.Button();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.FilteringButton = new System.Windows.Forms.Button();
@@ -71,6 +72,17 @@ namespace BetaRunner
             this.InstallButton.UseVisualStyleBackColor = true;
             this.InstallButton.Click += new System.EventHandler(this.InstallButton_Click);
             // 
+            // LeakSettingsButton
+            // 
+            this.LeakSettingsButton.Location = new System.Drawing.Point(281, 22);
+            this.LeakSettingsButton.Margin = new System.Windows.Forms.Padding(3, 2, 3, 2);
+            this.LeakSettingsButton.Name = "LeakSettingsButton";
+            this.LeakSettingsButton.Size = new System.Drawing.Size(83, 30);
+            this.LeakSettingsButton.TabIndex = 1;
+            this.LeakSettingsButton.Text = "Settings";
+            this.LeakSettingsButton.UseVisualStyleBackColor = true;
+            this.LeakSettingsButton.Click += new System.EventHandler(this.LeakSettingsButton_Click);
+            // 
             // UploadFeedbackButton
             // 
             this.UploadFeedbackButton.Location = new System.Drawing.Point(578, 110);
@@ -92,6 +104,7 @@ namespace BetaRunner
             this.groupBox1.Controls.Add(this.VersionTextBox);
             this.groupBox1.Controls.Add(this.label2);
             this.groupBox1.Controls.Add(this.InstallButton);
+            this.groupBox1.Controls.Add(this.LeakSettingsButton);
             this.groupBox1.Location = new System.Drawing.Point(12, 186);
             this.groupBox1.Margin = new System.Windows.Forms.Padding(3, 2, 3, 2);
             this.groupBox1.Name = "groupBox1";
@@ -179,7 +192,7 @@ namespace BetaRunner
             this.SetKeycodeButton.Name = "SetKeycodeButton";
             this.SetKeycodeButton.Size = new System.Drawing.Size(98, 32);
             this.SetKeycodeButton.TabIndex = 11;
-            this.SetKeycodeButton.Text = "Set Keyode";
+            this.SetKeycodeButton.Text = "Set Keycode";
             this.SetKeycodeButton.UseVisualStyleBackColor = true;
             this.SetKeycodeButton.Click += new System.EventHandler(this.SetKeycodeButton_Click);
             // 
@@ -348,6 +361,7 @@ namespace BetaRunner
         #endregion
 
         private System.Windows.Forms.Button InstallButton;
+        private System.Windows.Forms.Button LeakSettingsButton;
         private System.Windows.Forms.Button UploadFeedbackButton;
         private System.Windows.Forms.GroupBox groupBox1;
         private System.Windows.Forms.TextBox VersionTextBox;

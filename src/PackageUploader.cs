@@ -28,16 +28,8 @@ namespace BetaRunner
             {
                 stepRecorder("Setting up...");
 
-                var keycode = AppState.GetAppState().Keycode;
-
-                var netState = NetState.GetNetState();
-
-                if (Utils.IsDemoKeycode(keycode, netState.demoKey)) {
-                    keycode = netState.demoKey;
-                }
-
                 // Only letters and digits are kept, both in the JSON and in the signature input.
-                keycode = new string(keycode.Where(c => Char.IsLetterOrDigit(c)).ToArray());
+                var keycode = Keycodes.GetAgentKeycode();
 
                 stepRecorder("Zipping log files...");
 
