@@ -114,7 +114,7 @@ namespace BetaRunner
 
         public static bool IsAgentInstalled => InstalledAgentVersion != "0.0.0.0";
 
-        static string RunnerExePath => Process.GetCurrentProcess().MainModule.FileName;
+        static string RunnerExePath => System.Reflection.Assembly.GetEntryAssembly().Location;
         static string RunnerDirPath => Path.GetDirectoryName(RunnerExePath);
 
         public static string DocsDirPath
