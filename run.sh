@@ -34,9 +34,9 @@ done
 
 case "${1:-}" in
 test)
-    # The tests keep their documents folder (HOME) under run/; the .NET tools keep theirs.
-    export NUGET_PACKAGES="${NUGET_PACKAGES:-$HOME/.nuget/packages}" DOTNET_CLI_HOME="${DOTNET_CLI_HOME:-$HOME}"
-    HOME="$run/test-home" xvfb-run -a dotnet test "$top/tests/BetaRunner.Tests" -nologo
+    dotnet build "$top/tests/BetaRunner.Tests" -nologo -v q
+    # The tests keep their documents folder (HOME) under run/.
+    BETA_SERVER_UPLOADS="$run/uploads" HOME="$run/test-home" xvfb-run -a dotnet test "$top/tests/BetaRunner.Tests" -nologo --no-build
     ;;
 start)
     cd "$run/work"
