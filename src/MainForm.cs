@@ -325,7 +325,7 @@ namespace BetaRunner
             box.SelectionStart = LogOutputTextBox.TextLength;
             box.SelectionLength = 0;
             box.SelectionColor = color;
-            box.AppendText(msg.Trim() + "\r");
+            box.AppendText(msg.Trim() + "\n");
 
             box.ResumeLayout();
         }

@@ -71,7 +71,6 @@ namespace BetaRunner
             // 
             // UploadButton
             // 
-            UploadButton.DialogResult = DialogResult.OK;
             UploadButton.Location = new System.Drawing.Point(553, 10);
             UploadButton.Margin = new Padding(3, 2, 3, 2);
             UploadButton.Name = "UploadButton";
