@@ -469,6 +469,10 @@ namespace BetaRunner
                 }
                 WindowState = FormWindowState.Normal;
                 ShowInTaskbar = true;
+                // Under Mono, changing ShowInTaskbar recreates the handle, which runs this handler
+                // again from inside that call; once that run has launched, this one is done.
+                if (LaunchedOkay)
+                    return;
 
                 // Upload first package after window appears so user knows we are doing work...
                 while (true)
