@@ -5,7 +5,7 @@
 set -euo pipefail
 top=$(cd "$(dirname "$0")" && pwd)
 run="$top/run"
-mkdir -p "$run/files" "$run/lib" "$run/work"
+mkdir -p "$run/files" "$run/lib" "$run/work" "$run/test-home"
 
 dotnet build "$top/src" -nologo -v q
 dotnet build "$top/stubs/BetaServer" -nologo -v q -o "$run/server"
