@@ -19,7 +19,7 @@ for lib in user32 dnsapi; do
     gcc -shared -fPIC -o "$run/lib/lib$lib.so" "$top/stubs/win32.c"
 done
 
-export PATH="$top/stubs/bin:$PATH"
+export PATH="$top/stubs/windows:$PATH"
 export LD_LIBRARY_PATH="$run/lib${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 # Mono's registry (HKEY_LOCAL_MACHINE) is kept under run/ instead of /etc/mono/registry.
 export MONO_REGISTRY_PATH="$run/registry"
