@@ -62,6 +62,7 @@ namespace BetaRunner
             long fileSize = -1;
             bool firstRun = true;
             byte[] buffer = new byte[64 * 1024];
+            char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
             StringBuilder sb = new StringBuilder(buffer.Length);
             List<string> lastFileLines = new List<string>();
             List<string> allLinesRead = new List<string>();
@@ -103,6 +104,7 @@ namespace BetaRunner
                         string sessionText = "";
                         try {
                             sb.Clear();
+                            Decoder decoder = Encoding.UTF8.GetDecoder();
                             using (FileStream fileStream = File.Open(m_logFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) {
                                 while (true) {
                                     int bytesRead = fileStream.Read(buffer, 0, buffer.Length);
@@ -110,11 +112,7 @@ namespace BetaRunner
                                         break;
                                     }
 
-                                    for (int i = 0; i < bytesRead; i++) {
-                                        // Each byte becomes one char, so multi-byte UTF-8 text
-                                        // appears as separate Latin-1 characters.
-                                        sb.Append((char) buffer[i]);
-                                    }
+                                    sb.Append(chars, 0, decoder.GetChars(buffer, 0, bytesRead, chars, 0));
                                 }
                             }
                             sessionText = sb.ToString();
@@ -147,8 +145,9 @@ namespace BetaRunner
                                 lastGoodLine = i;
                             }
 
-                            // When lines diverge mid-file, only the tail is appended, so
-                            // allLinesRead can hold duplicates of earlier text.
+                            // When lines diverge mid-file, the stale tail is cut off before the new
+                            // lines are appended.
+                            allLinesRead.RemoveRange(lastGoodLine + 1, allLinesRead.Count - lastGoodLine - 1);
                             for (int l = lastGoodLine + 1; l < lastFileLines.Count; l++)
                             {
                                 string line = lastFileLines[l];
@@ -169,7 +168,8 @@ namespace BetaRunner
                     }
                 }
 
-                firstRun = false;
+                // The first pass lasts until the text already in the file has been recorded whole.
+                firstRun = firstRun && fileSize > 0 && allLinesRead.Count == 0;
                 // Each pass is padded to at least 500 ms; a pass that takes longer runs the next
                 // one immediately.
                 int sleep = (int)sw.ElapsedMilliseconds;

@@ -12,16 +12,17 @@ namespace BetaRunner
         /// </summary>
         public static bool IsLoopbackInstalled {
             get {
-                var p = Process.Start(new ProcessStartInfo() {
+                using (var p = Process.Start(new ProcessStartInfo() {
                       FileName = "ipconfig.exe",
                       Arguments = "/all",
                       UseShellExecute = false,
                       CreateNoWindow = true,
                       RedirectStandardOutput = true
-                });
-                var raw = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                return raw.Contains("127.0.0.1");
+                })) {
+                    var raw = p.StandardOutput.ReadToEnd();
+                    p.WaitForExit();
+                    return raw.Contains("127.0.0.1");
+                }
 
             }
         }

@@ -809,11 +809,13 @@ namespace BetaRunner
             {
                 RunnerLog.Log("MainForm.PreventLeaksCheckBox");
                 bool enable = PreventLeaksCheckBox.Checked;
-                var settings = new LeakSettings();
-                settings.ExcludedAddresses = new List<string>();
-                settings.DohPreventEnabled = enable;
-                settings.DotPreventEnabled = enable;
-                settings.StandardDnsPreventEnabled = enable;
+                var settings = LeakSettings.GetSettings();
+                if (settings.LeakPreventEnabled != enable)
+                {
+                    settings.DohPreventEnabled = enable;
+                    settings.DotPreventEnabled = enable;
+                    settings.StandardDnsPreventEnabled = enable;
+                }
                 settings.Save();
                 RunnerLog.Log("MainForm.PreventLeaksCheckBox: Complete");
             }

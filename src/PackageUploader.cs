@@ -91,7 +91,9 @@ namespace BetaRunner
                 stepRecorder("Uploading ZIP file...");
 
                 using (var webclient = new WebClient()) {
-                    webclient.UploadFile(uploadLink, "PUT", fullPackagePath);
+                    // UploadData sends the zip's bytes as they are; UploadFile would wrap them in a
+                    // multipart form.
+                    webclient.UploadData(uploadLink, "PUT", File.ReadAllBytes(fullPackagePath));
                 }
 
                 stepRecorder("All done.");

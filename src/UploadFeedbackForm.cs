@@ -127,8 +127,9 @@ namespace BetaRunner
 
         private void UploadFeedbackForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Covers closes not made through the buttons, such as the title bar.
-            if (!m_close && !OnBeforeClose())
+            // Covers closes not made through the buttons, such as the title bar; while feedback
+            // is being sent (Send disabled) the form stays open.
+            if (!UploadButton.Enabled || (!m_close && !OnBeforeClose()))
             {
                 e.Cancel = true;
             }

@@ -136,7 +136,7 @@ namespace BetaServer
             using (var buffer = new MemoryStream())
             {
                 ctx.Request.InputStream.CopyTo(buffer);
-                data = FileOfMultipart(buffer.ToArray(), ctx.Request.ContentType);
+                data = buffer.ToArray();
             }
 
             if (data.Length != (long)request["filesize"] || Md5(data) != (string)request["filemd5"])
@@ -148,21 +148,6 @@ namespace BetaServer
             m_pendingUploads.Remove(id);
             File.WriteAllBytes(Path.Combine(m_uploadsDir, Path.GetFileName((string)request["filename"])), data);
             Reply(ctx, 200, "OK");
-        }
-
-        /// <summary>
-        /// WebClient.UploadFile sends the file as the one part of a multipart/form-data body.
-        /// </summary>
-        static byte[] FileOfMultipart(byte[] body, string contentType)
-        {
-            int b = contentType == null ? -1 : contentType.IndexOf("boundary=");
-            if (b < 0)
-                return body;
-
-            string text = Encoding.GetEncoding(28591).GetString(body);
-            int start = text.IndexOf("\r\n\r\n") + 4;
-            int end = text.LastIndexOf("\r\n--" + contentType.Substring(b + 9).Trim('"'));
-            return body.Skip(start).Take(end - start).ToArray();
         }
 
         static string Md5(byte[] data) => Hex(MD5.Create().ComputeHash(data));

@@ -25,6 +25,30 @@ namespace BetaRunner.Tests
         }
 
         [Fact]
+        public void PreventLeaksBox_SwitchesTheFiltersAndKeepsTheExcludedAddresses()
+        {
+            new LeakSettings { DohPreventEnabled = true, ExcludedAddresses = new List<string> { "127.0.0.2" } }.Save();
+
+            using (var form = new MainForm(null))
+            {
+                // UpdateUi reads the runner's version from the entry assembly, which the test host lacks.
+                Helpers.Set(form, "m_inUpdateUi", true);
+                var box = Helpers.Get<CheckBox>(form, "PreventLeaksCheckBox");
+                box.Checked = true;
+                var settings = LeakSettings.GetSettings();
+                Assert.False(settings.StandardDnsPreventEnabled || settings.DotPreventEnabled);
+                Assert.Equal(new[] { "127.0.0.2" }, settings.ExcludedAddresses);
+
+                box.Checked = false;
+                Assert.False(LeakSettings.GetSettings().LeakPreventEnabled);
+                box.Checked = true;
+                settings = LeakSettings.GetSettings();
+                Assert.True(settings.StandardDnsPreventEnabled && settings.DotPreventEnabled && settings.DohPreventEnabled);
+                Assert.Equal(new[] { "127.0.0.2" }, settings.ExcludedAddresses);
+            }
+        }
+
+        [Fact]
         public void LeakPreventionForm_ShowsTheSettingsAndOkSavesThem()
         {
             new LeakSettings { DohPreventEnabled = true }.Save();

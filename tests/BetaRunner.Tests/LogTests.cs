@@ -29,6 +29,27 @@ namespace BetaRunner.Tests
         }
 
         [Fact]
+        public void LogReader_IgnoresTextThatWasThereBeforeItsLastLineEnded()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "old line\nold unended");
+            var lines = new List<string>();
+            var reader = new LogReader(path, lines.Add, msg => { });
+
+            reader.ReadLog();
+            Thread.Sleep(1000);
+            File.AppendAllText(path, " line\n");
+            Thread.Sleep(1000);
+            File.AppendAllText(path, "new line\n");
+            var watch = Stopwatch.StartNew();
+            while (lines.Count < 1 && watch.Elapsed.TotalSeconds < 5)
+                Thread.Sleep(100);
+            reader.WaitForComplete();
+
+            Assert.Equal(new[] { "new line" }, lines);
+        }
+
+        [Fact]
         public void LeakLogLines_ShowDohServersAndNameTheirPreventedLeaks()
         {
             using (var form = new MainForm(null))
