@@ -144,7 +144,7 @@ namespace BetaRunner
 
         public static string RunnerSettingsRegKey => C.AppSettings.Get("RunnerSettingsRegKey");
         public static string LeakPreventionEnabledRegKey => C.AppSettings.Get("LeakPreventionEnabledRegKey");
-        public static string AgentInstallerPreventionEnabledRegKey => C.AppSettings.Get("AgentInstallerSettingsRegKey");
+        public static string AgentInstallerSettingsRegKey => C.AppSettings.Get("AgentInstallerSettingsRegKey");
         public static string AgentMainRegKey => C.AppSettings.Get("AgentMainRegKey");
 
         public static string AgentCleanupCmdExePath => Path.Combine(RunnerDirPath, "DnsAgentCleanup.exe");
@@ -187,7 +187,7 @@ namespace BetaRunner
         {
             // Writes to the key named by the AgentInstallerSettingsRegKey app setting; SetValue
             // creates missing keys.
-            Registry.SetValue(AgentInstallerPreventionEnabledRegKey, "Production", 0, RegistryValueKind.DWord);
+            Registry.SetValue(AgentInstallerSettingsRegKey, "Production", 0, RegistryValueKind.DWord);
             Registry.SetValue(AgentMainRegKey, "Prevented-Leaks-Update-Seconds", 1, RegistryValueKind.DWord);
             Registry.SetValue(AgentMainRegKey, "ConnectionInspectorIntervalSeconds", 3, RegistryValueKind.DWord);
         }

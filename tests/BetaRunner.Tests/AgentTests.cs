@@ -28,7 +28,7 @@ namespace BetaRunner.Tests
         [Fact]
         public void Install_AppliesTheBetaConfiguration_AndUninstallRemovesTheAgent()
         {
-            Registry.SetValue(Utils.AgentInstallerPreventionEnabledRegKey, "Production", 1, RegistryValueKind.DWord);
+            Registry.SetValue(Utils.AgentInstallerSettingsRegKey, "Production", 1, RegistryValueKind.DWord);
             new LeakSettings().Save();
 
             using (var form = new InstallVersionForm())
@@ -41,7 +41,7 @@ namespace BetaRunner.Tests
                 Thread.Sleep(100);
 
             Assert.Equal("4.4.1.2", Utils.InstalledAgentVersion);
-            Assert.Equal(0, Registry.GetValue(Utils.AgentInstallerPreventionEnabledRegKey, "Production", null));
+            Assert.Equal(0, Registry.GetValue(Utils.AgentInstallerSettingsRegKey, "Production", null));
             var settings = LeakSettings.GetSettings();
             Assert.True(settings.StandardDnsPreventEnabled && settings.DotPreventEnabled && settings.DohPreventEnabled);
 
