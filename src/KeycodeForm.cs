@@ -28,15 +28,15 @@ namespace BetaRunner
 
         private void OkayButton_Click(object sender, EventArgs e)
         {
-            string text = Keycodes.GetNewKeycode(this.KeycodeTextBox.Text.Trim());
-            if (text == null)
+            string newKeycode = Keycodes.GetNewKeycode(this.KeycodeTextBox.Text.Trim());
+            if (newKeycode == null)
             {
                 // The OK button's DialogResult is already OK by the time this handler runs, so it
                 // is reset to None to keep the dialog open after a rejected key.
                 this.DialogResult = DialogResult.None;
                 return;
             }
-            this.Keycode = text;
+            this.Keycode = newKeycode;
             this.DialogResult = DialogResult.OK;
             base.Close();
         }

@@ -64,8 +64,8 @@ namespace BetaRunner
             {
                 DonePacify();
 
-                var ats = AppState.GetAppState();
-                string keycode = ats.Keycode;
+                var state = AppState.GetAppState();
+                string keycode = state.Keycode;
                 if (keycode == Utils.DemoKeycodeName)
                     KeycodeTextBox.Text = "Beta";
                 else if (Utils.IsKeycodeValid(keycode))
@@ -145,13 +145,13 @@ namespace BetaRunner
                 }
 
                 Pacify("Upgrading Beta Runner...");
-                var argument1 = "ping 127.0.0.1 -n 2";
-                var argument2 = "msiexec.exe /q /x {55FC5CE0-FDA1-49D7-89E1-7686CC64E8F0}";
-                var argument3 = "msiexec.exe /i \"" + localpath + "\"";
+                var waitCommand = "ping 127.0.0.1 -n 2";
+                var uninstallCommand = "msiexec.exe /q /x {55FC5CE0-FDA1-49D7-89E1-7686CC64E8F0}";
+                var installCommand = "msiexec.exe /i \"" + localpath + "\"";
 
                 var upd = new System.Diagnostics.ProcessStartInfo();
                 upd.FileName = "cmd.exe";
-                upd.Arguments = "/C (" + argument1 + ")&(" + argument2 + ")&(" + argument3 + ")";
+                upd.Arguments = "/C (" + waitCommand + ")&(" + uninstallCommand + ")&(" + installCommand + ")";
                 upd.CreateNoWindow = true;
                 upd.UseShellExecute = false;
                 System.Diagnostics.Process.Start(upd);

@@ -67,11 +67,11 @@ namespace BetaRunner
         {
             // Default 0 covers a missing value; null comes back when the key itself is absent.
             // Anything that does not parse as an integer reads as false.
-            object tmp = Registry.GetValue(key, name, 0);
-            if (tmp == null)
+            object value = Registry.GetValue(key, name, 0);
+            if (value == null)
                 return false;
 
-            if (!int.TryParse(tmp.ToString(), out var val))
+            if (!int.TryParse(value.ToString(), out var val))
                 return false;
 
             return val != 0;
