@@ -45,8 +45,8 @@ namespace BetaRunner
             settings.ExcludedAddresses = v == null
                     ? new List<string>()
                     : new List<string>(v.ToString().Split(';'));
-            // Remove drops only the first empty entry, so in the example above the result is two
-            // addresses; an empty stored string gives an empty list.
+            // Remove drops only the first empty entry, such as the one a trailing ';' leaves; an
+            // empty stored string gives an empty list.
             settings.ExcludedAddresses.Remove("");
 
             return settings;
